@@ -33,13 +33,13 @@ namespace Schule_als_Staat.ApiClient {
         public SasApiClient(IRequestAdapter requestAdapter) : base(requestAdapter, "{+baseurl}", new Dictionary<string, object>())
         #pragma warning restore CS8618
         {
-            _ = ApiClientBuilder.RegisterDefaultSerializer<JsonSerializationWriterFactory>();
-            _ = ApiClientBuilder.RegisterDefaultSerializer<TextSerializationWriterFactory>();
-            _ = ApiClientBuilder.RegisterDefaultSerializer<FormSerializationWriterFactory>();
-            _ = ApiClientBuilder.RegisterDefaultSerializer<MultipartSerializationWriterFactory>();
-            _ = ApiClientBuilder.RegisterDefaultDeserializer<JsonParseNodeFactory>();
-            _ = ApiClientBuilder.RegisterDefaultDeserializer<TextParseNodeFactory>();
-            _ = ApiClientBuilder.RegisterDefaultDeserializer<FormParseNodeFactory>();
+            ApiClientBuilder.RegisterDefaultSerializer<JsonSerializationWriterFactory>();
+            ApiClientBuilder.RegisterDefaultSerializer<TextSerializationWriterFactory>();
+            ApiClientBuilder.RegisterDefaultSerializer<FormSerializationWriterFactory>();
+            ApiClientBuilder.RegisterDefaultSerializer<MultipartSerializationWriterFactory>();
+            ApiClientBuilder.RegisterDefaultDeserializer<JsonParseNodeFactory>();
+            ApiClientBuilder.RegisterDefaultDeserializer<TextParseNodeFactory>();
+            ApiClientBuilder.RegisterDefaultDeserializer<FormParseNodeFactory>();
         }
     }
 }

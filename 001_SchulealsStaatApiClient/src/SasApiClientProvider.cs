@@ -28,7 +28,7 @@ public static class SasApiClientProvider
             new AnonymousAuthenticationProvider(),
             httpClient: httpClient)
         {
-            BaseUrl = "http://api.service.example:5000"
+            BaseUrl = SasApiClient.BaseApiUrlStatic
         };
         return new SasApiClient(requestAdapter);
     }

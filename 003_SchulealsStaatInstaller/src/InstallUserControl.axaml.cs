@@ -105,22 +105,22 @@ public partial class InstallUserControl : UserControl
         {
             var shortcut = new WindowsShortcutFactory.WindowsShortcut()
             {
-                Path = SaSAppService.GetLocalExecutableFilePath(SaSAppE.SaS),
-                WorkingDirectory = SaSAppService.GetLocalAppDirectoryPath(SaSAppE.SaS),
+                Path = SaSAppService.GetLocalExecutableFilePath(SaSAppE.Schule_als_Staat),
+                WorkingDirectory = SaSAppService.GetLocalAppDirectoryPath(SaSAppE.Schule_als_Staat),
             };
             shortcut.Save(Data.GetSchuleAlsStaatSystemShortCutPath());
             
             var shortcut2 = new WindowsShortcutFactory.WindowsShortcut()
             {
-                Path = SaSAppService.GetLocalExecutableFilePath(SaSAppE.SaS),
-                WorkingDirectory = SaSAppService.GetLocalAppDirectoryPath(SaSAppE.SaS),
+                Path = SaSAppService.GetLocalExecutableFilePath(SaSAppE.Schule_als_Staat),
+                WorkingDirectory = SaSAppService.GetLocalAppDirectoryPath(SaSAppE.Schule_als_Staat),
             };
             shortcut2.Save(Data.GetSchuleAlsStaatDesktopShortCutPath());
         }
         else if(RuntimeInformation.IsOSPlatform(OSPlatform.Linux))
         {
-            var name = SaSAppService.GetDisplayName(SaSAppE.SaS);
-            var executablePath = SaSAppService.GetLocalExecutableFilePath(SaSAppE.SaS);
+            var name = SaSAppService.GetDisplayName(SaSAppE.Schule_als_Staat);
+            var executablePath = SaSAppService.GetLocalExecutableFilePath(SaSAppE.Schule_als_Staat);
             var content = $"""
                            [Desktop Entry]
                            Name={name}
@@ -146,9 +146,9 @@ public partial class InstallUserControl : UserControl
         if(RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
         {
             var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(Data.GetRegistryKeyPathForSystem());
-            var name = SaSAppService.GetDisplayName(SaSAppE.SaS);
-            var iconPath = SaSAppService.GetLocalExecutableFilePath(SaSAppE.SaS);
-            var uninstallerPath = SaSAppService.GetLocalExecutableFilePath(SaSAppE.SASUninstaller);
+            var name = SaSAppService.GetDisplayName(SaSAppE.Schule_als_Staat);
+            var iconPath = SaSAppService.GetLocalExecutableFilePath(SaSAppE.Schule_als_Staat);
+            var uninstallerPath = SaSAppService.GetLocalExecutableFilePath(SaSAppE.Uninstaller);
             
             key.SetValue("DisplayName", name);
             key.SetValue("Publisher", "Jan Beispiel");

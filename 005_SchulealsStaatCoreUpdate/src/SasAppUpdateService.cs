@@ -1,7 +1,5 @@
 using System.IO.Compression;
 using Schule_als_Staat.ApiClient;
-using Schule_als_Staat.ApiClient.Api.Update.DownloadAppAsync;
-using Schule_als_Staat.ApiClient.Models;
 using Schule_als_Staat.Core.Services;
 
 namespace Schule_als_Staat.Core.Update;

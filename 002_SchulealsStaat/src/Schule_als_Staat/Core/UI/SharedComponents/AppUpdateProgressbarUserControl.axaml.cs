@@ -13,7 +13,7 @@ namespace Schule_als_Staat.Core.UI.SharedComponents
         public void OnUpdateStatusChangedEventHandler(object? sender, UpdateService.UpdateStatusE e)
         {
             StatusTextBlock.Text = UpdateService.GetUpdateStatusString(e);
-            if (e == UpdateService.UpdateStatusE.DownloadingAppUpdate)
+            if (e == UpdateService.UpdateStatusE.DateienHerunterladen)
             {
                 DownloadSizeTextBlock.IsVisible = true;
                 DownloadPercentageTextBlock.IsVisible = true;
@@ -24,9 +24,9 @@ namespace Schule_als_Staat.Core.UI.SharedComponents
                 DownloadPercentageTextBlock.IsVisible = false;
             }
 
-            // A settings download starts the bar from zero. Size and percentage stay hidden for
-            // it.
-            if (e == UpdateService.UpdateStatusE.DownloadingSettingsUpdate)
+            // Each install starts the bar from zero while it prepares; size and percentage stay
+            // hidden until the download begins.
+            if (e == UpdateService.UpdateStatusE.Vorbereiten)
             {
                 AppProgressbar.Value = 0;
             }
