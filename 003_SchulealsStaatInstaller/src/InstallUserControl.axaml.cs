@@ -64,6 +64,7 @@ public partial class InstallUserControl : UserControl
             await CreateSystemwideShortcut();
 
             DoneButton.IsEnabled = true;
+            DoneButton.Focus();
         }
         catch (Exception e)
         {
@@ -124,7 +125,7 @@ public partial class InstallUserControl : UserControl
             var content = $"""
                            [Desktop Entry]
                            Name={name}
-                           Exec={executablePath}
+                           Exec="{executablePath}"
                            Type=Application
                            Categories=Utility;
                            """;
