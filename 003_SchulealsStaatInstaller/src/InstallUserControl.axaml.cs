@@ -27,7 +27,6 @@ public partial class InstallUserControl : UserControl
     public InstallUserControl()
     {
         InitializeComponent();
-        DoneButton.Focus();
         Loaded += async (_, _) => { await SoftwarePaketInstallieren(); };
         
         foreach (var saSAppE in Enum.GetValues<SaSAppE>().ToList())
