@@ -89,7 +89,7 @@ public partial class InstallUserControl : UserControl
             var userSid = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
             var acl = dirInfo.GetAccessControl();
             acl.AddAccessRule(new FileSystemAccessRule(userSid, 
-                FileSystemRights.FullControl,
+                FileSystemRights.ReadAndExecute,
                 InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit,
                 PropagationFlags.None,
                 AccessControlType.Allow));

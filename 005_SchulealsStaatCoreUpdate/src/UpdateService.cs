@@ -71,8 +71,6 @@ public static class UpdateService
     {
         //Schritt 1: Installationspfad und API-Url initialisieren
         onUpdateStatusChangedEventHandler?.Invoke(null, UpdateStatusE.Vorbereiten);
-        if (Directory.Exists(fileDirectoryPath))
-            Directory.Delete(fileDirectoryPath, true);
         Directory.CreateDirectory(fileDirectoryPath);
         var httpRequestMessage = new HttpRequestMessage(HttpMethod.Post, streamFilesApiUrl);
 
@@ -81,8 +79,11 @@ public static class UpdateService
         await using var zipFileStream = new FileStream(zipFileStreamPath, FileMode.Create, FileAccess.ReadWrite, FileShare.None);
         await DateienVomServerStreamenAsync(httpRequestMessage, zipFileStream, expectedLengthInBytes, onUpdateStatusChangedEventHandler, onDownloadProgressChangedEventHandler);
 
-        //Schritt 3: Dateien entpacken. Wir benutzen hier am Ende des Streams dann synchrone Methoden, da dieser Vorgang deutlich schneller ist.
+        //Schritt 3: Alte Dateien erst nach dem vollständigen Download entfernen, damit ein fehlgeschlagener Download die bisherige Installation nicht löscht.
+        //Dann Dateien entpacken. Wir benutzen hier am Ende des Streams dann synchrone Methoden, da dieser Vorgang deutlich schneller ist.
         onUpdateStatusChangedEventHandler?.Invoke(null, UpdateStatusE.DateienInstallieren);
+        foreach (var alterEintrag in new DirectoryInfo(fileDirectoryPath).GetFileSystemInfos().Where(i => i.Name != downloadedTempZipFileName))
+            if (alterEintrag is DirectoryInfo alterOrdner) alterOrdner.Delete(true); else alterEintrag.Delete();
         await Task.Run(() =>
         {
             ZipFile.ExtractToDirectory(zipFileStream, fileDirectoryPath, true);

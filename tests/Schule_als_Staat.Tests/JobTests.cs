@@ -114,7 +114,13 @@ public class JobTests
         var progress = new List<double>();
         service.OnUpdateStatusChanged += (_, status) => statuses.Add(status);
         service.OnDownloadProgressChanged += (_, e) => progress.Add(e.GetPercentage());
+        Directory.CreateDirectory(folder);
+        File.WriteAllText(Path.Combine(folder, "alt.txt"), "old install");
 
+        // A download that fails keeps the old install; a good one replaces it.
+        await Assert.ThrowsAsync<HttpRequestException>(() => UpdateService.InstallDateienAsync(
+            $"{SasApiClient.BaseApiUrlStatic}/api/Update/DownloadAppAsync?app=99", folder, "Updater Temp.zip", 0, null, null));
+        Assert.True(File.Exists(Path.Combine(folder, "alt.txt")));
         await service.InstallAppAsync(folder);
 
         Assert.Equal([UpdateService.UpdateStatusE.Vorbereiten, UpdateService.UpdateStatusE.DateienHerunterladen,
