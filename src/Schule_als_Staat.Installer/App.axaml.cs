@@ -20,11 +20,11 @@ public class App : Application
     
     public override void OnFrameworkInitializationCompleted()
     {
-        if (ApplicationLifetime is IClassicDesktopStyleApplicationLifetime s)
+        if (ApplicationLifetime is IClassicDesktopStyleApplicationLifetime desktop)
         {
-            var w = new MainWindow();
-            s.MainWindow = w;
-            MainWindow = w;
+            var mainWindow = new MainWindow();
+            desktop.MainWindow = mainWindow;
+            MainWindow = mainWindow;
         }
         
         base.OnFrameworkInitializationCompleted();

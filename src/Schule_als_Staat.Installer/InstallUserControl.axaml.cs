@@ -68,10 +68,10 @@ public partial class InstallUserControl : UserControl
         catch (Exception e)
         {
             if (Directory.Exists(path)) Directory.Delete(path, true);
-            var filePath = Data.GetSchuleAlsStaatSystemShortCutPath();
-            if(File.Exists(filePath)) File.Delete(filePath);
-            var filePath2 = Data.GetSchuleAlsStaatDesktopShortCutPath();
-            if(File.Exists(filePath2)) File.Delete(filePath2);
+            var systemShortcutPath = Data.GetSchuleAlsStaatSystemShortCutPath();
+            if(File.Exists(systemShortcutPath)) File.Delete(systemShortcutPath);
+            var desktopShortcutPath = Data.GetSchuleAlsStaatDesktopShortCutPath();
+            if(File.Exists(desktopShortcutPath)) File.Delete(desktopShortcutPath);
             
             Content = new InstallationFailedUserControl(e);
         }
@@ -103,19 +103,19 @@ public partial class InstallUserControl : UserControl
     {
         if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
         {
-            var shortcut = new WindowsShortcutFactory.WindowsShortcut()
+            var systemShortcut = new WindowsShortcutFactory.WindowsShortcut()
             {
                 Path = SaSAppService.GetLocalExecutableFilePath(SaSAppE.Schule_als_Staat),
                 WorkingDirectory = SaSAppService.GetLocalAppDirectoryPath(SaSAppE.Schule_als_Staat),
             };
-            shortcut.Save(Data.GetSchuleAlsStaatSystemShortCutPath());
+            systemShortcut.Save(Data.GetSchuleAlsStaatSystemShortCutPath());
             
-            var shortcut2 = new WindowsShortcutFactory.WindowsShortcut()
+            var desktopShortcut = new WindowsShortcutFactory.WindowsShortcut()
             {
                 Path = SaSAppService.GetLocalExecutableFilePath(SaSAppE.Schule_als_Staat),
                 WorkingDirectory = SaSAppService.GetLocalAppDirectoryPath(SaSAppE.Schule_als_Staat),
             };
-            shortcut2.Save(Data.GetSchuleAlsStaatDesktopShortCutPath());
+            desktopShortcut.Save(Data.GetSchuleAlsStaatDesktopShortCutPath());
         }
         else if(RuntimeInformation.IsOSPlatform(OSPlatform.Linux))
         {
@@ -133,7 +133,6 @@ public partial class InstallUserControl : UserControl
             Directory.CreateDirectory(dir);
             await File.WriteAllTextAsync(shortcutPath, content);
             File.SetAttributes(shortcutPath, File.GetAttributes(shortcutPath) | FileAttributes.Normal);
-            await Task.CompletedTask;
         }
         else
         {

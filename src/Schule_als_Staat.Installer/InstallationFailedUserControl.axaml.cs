@@ -23,7 +23,6 @@ public partial class InstallationFailedUserControl : UserControl
     private void RetryButton_OnClick(object? sender, RoutedEventArgs e)
     {
         // A new instance starts the install screen afresh.
-        var c = new InstallUserControl();
-        App.MainWindow.Content = c;
+        App.MainWindow.Content = new InstallUserControl();
     }
 }

@@ -15,7 +15,6 @@ public partial class MainWindow : Window
 
     private void InstallButton_OnClick(object sender, RoutedEventArgs e)
     {
-        var newContent = new InstallUserControl();
-        Content = newContent;
+        Content = new InstallUserControl();
     }
 }
