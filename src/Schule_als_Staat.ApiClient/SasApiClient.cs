@@ -13,7 +13,6 @@ namespace Schule_als_Staat.ApiClient {
     /// The main entry point of the SDK, exposes the configuration and the fluent API.
     /// </summary>
     [GeneratedCode("Kiota", "1.0.0")]
-    #pragma warning restore CS1591
     public partial class SasApiClient : BaseRequestBuilder
     {
         /// <summary>

@@ -4,13 +4,11 @@ using Microsoft.Kiota.Abstractions;
 using Microsoft.Kiota.Abstractions.Serialization;
 using System.Collections.Generic;
 using System.CodeDom.Compiler;
-#pragma warning restore CS8604 // Possible null reference argument.
 namespace Schule_als_Staat.ApiClient.Api.Update {
     /// <summary>
     /// Builds and executes requests for operations under \api\Update
     /// </summary>
     [GeneratedCode("Kiota", "1.0.0")]
-    #pragma warning restore CS1591
     public partial class UpdateRequestBuilder : BaseRequestBuilder
     {
         /// <summary>

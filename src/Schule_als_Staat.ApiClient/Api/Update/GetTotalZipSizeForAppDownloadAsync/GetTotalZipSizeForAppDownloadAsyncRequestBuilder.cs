@@ -8,13 +8,11 @@ using System.CodeDom.Compiler;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Threading;
-#pragma warning restore CS8604 // Possible null reference argument.
 namespace Schule_als_Staat.ApiClient.Api.Update.GetTotalZipSizeForAppDownloadAsync {
     /// <summary>
     /// Builds and executes requests for operations under \api\Update\GetTotalZipSizeForAppDownloadAsync
     /// </summary>
     [GeneratedCode("Kiota", "1.0.0")]
-    #pragma warning restore CS1591
     public partial class GetTotalZipSizeForAppDownloadAsyncRequestBuilder : BaseRequestBuilder
     {
         /// <summary>
@@ -53,7 +51,6 @@ namespace Schule_als_Staat.ApiClient.Api.Update.GetTotalZipSizeForAppDownloadAsy
         /// Get Items from the secure collection
         /// </summary>
         [GeneratedCode("Kiota", "1.0.0")]
-        #pragma warning restore CS1591
         public partial class GetTotalZipSizeForAppDownloadAsyncRequestBuilderGetQueryParameters 
         {
             /// <summary>App enum for determining app and currently installed version</summary>
