@@ -16,7 +16,7 @@ using static Schule_als_Staat.Tests.TestSetup;
 namespace Schule_als_Staat.Tests;
 
 /// <summary>
-/// One test a job of JOBS.md. Fertigstellen, Enter and Beenden end the process, so no test calls them.
+/// One test for each thing the program does. Fertigstellen, Enter and Beenden end the process, so no test calls them.
 /// </summary>
 public class JobTests
 {

@@ -9,7 +9,7 @@ using Status = Schule_als_Staat.Core.Update.UpdateService.UpdateStatusE;
 
 namespace Schule_als_Staat.Tests;
 
-/// <summary>The rules the jobs rest on.</summary>
+/// <summary>The rules the installer rests on.</summary>
 public class RuleTests
 {
     private const long MB = 1048576;
